@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LevelController : MonoBehaviour
+{
+    void Start()
+    {
+        GameManager.Instance.FindGameButtons();
+        GameManager.Instance.RevealScene();
+    }
+}
