@@ -117,7 +117,7 @@ public static class Game
                 break;
             case "at" when w.Length == 4 && Find(w[1]) is GameObject body && float.TryParse(w[2], out x) && float.TryParse(w[3], out y):
                 body.transform.position = new Vector3(x, y, 0f);
-                body.GetComponent<Rigidbody2D>().velocity = new Vector2(0f, 0f);
+                body.GetComponent<Rigidbody2D>()?.velocity = new Vector2(0f, 0f);
                 break;
             case "touch" when w.Length == 3 && Find(w[1]) is GameObject target && Find(w[2]) is GameObject player:
                 if (player.activeSelf) {

@@ -20,7 +20,8 @@ public class Buzzsaw : MonoBehaviour
             // change in angle 
             float deltaAngle = rotateSpeed * direction * Time.deltaTime;
 
-            float currentAngle = transform.localRotation.eulerAngles.z;   
+            // eulerAngles reports 0..360: take the angle that lies short of the target in this direction
+            float currentAngle = targetAngle - direction * Mathf.Repeat(direction * (targetAngle - transform.localRotation.eulerAngles.z), 360f);
             // clockwise
             if (direction == 1) {
                 if (currentAngle + deltaAngle >= targetAngle) {

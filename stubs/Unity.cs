@@ -220,6 +220,12 @@ namespace UnityEngine
         static float Wrap(float angle) => (angle % 360f + 360f) % 360f;
     }
 
+    public static class Mathf
+    {
+        // t wrapped into [0, length)
+        public static float Repeat(float t, float length) => t - (float)Math.Floor(t / length) * length;
+    }
+
     public struct LayerMask
     {
         // the project's layers

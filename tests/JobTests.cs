@@ -62,6 +62,15 @@ public class JobTests
         Assert.Contains("button up | saw 90", Do("wait 2.3"));
         Assert.Contains("button down | saw 88.4", Do("touch Button Player2"));
         Assert.Contains("button up | saw 0", Do("wait 2.3"));
+
+        // a saw left at its own angles, 90 to -90, sweeps there too
+        Buzzsaw saw = new GameObject("SecondSaw").AddComponent<Buzzsaw>();
+        saw.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
+        saw.StartRotating();
+        Do("wait 0.02");
+        Assert.Equal(90.8f, saw.transform.localRotation.eulerAngles.z, 3);
+        Do("wait 4.5");
+        Assert.Equal(270f, saw.transform.localRotation.eulerAngles.z, 3);
     }
 
     [Fact]
