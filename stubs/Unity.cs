@@ -216,8 +216,7 @@ namespace UnityEngine
 
         // angles come back in [0, 360)
         public static Quaternion Euler(Vector3 euler) =>
-            new Quaternion { eulerAngles = new Vector3(Wrap(euler.x), Wrap(euler.y), Wrap(euler.z)) };
-        static float Wrap(float angle) => (angle % 360f + 360f) % 360f;
+            new Quaternion { eulerAngles = new Vector3(Mathf.Repeat(euler.x, 360f), Mathf.Repeat(euler.y, 360f), Mathf.Repeat(euler.z, 360f)) };
     }
 
     public static class Mathf
