@@ -61,7 +61,7 @@ public class GameManager : MonoBehaviour
         gameButtonList.Clear();
 
         //search the scene for game buttons
-        GameButton[] gameButtonsInScene = (GameButton[]) FindObjectsOfType<GameButton>();
+        GameButton[] gameButtonsInScene = FindObjectsOfType<GameButton>();
         foreach (GameButton gameButton in gameButtonsInScene) 
         {
             Debug.Log("GameButton: " + gameButton);
