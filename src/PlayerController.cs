@@ -13,7 +13,7 @@ public class PlayerController : MonoBehaviour
     [SerializeField] private Transform graphicsContainer;
     [SerializeField] private Transform groundCheck;
     [Header("SFX")]
-    [Header("SFX")] [SerializeField] private AudioClip jumpSFX;
+    [SerializeField] private AudioClip jumpSFX;
     [SerializeField] private AudioClip deathSFX;
 
     Animator animator;

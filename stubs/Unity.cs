@@ -310,7 +310,6 @@ namespace UnityEngine
 
     public class SerializeField : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
         public HeaderAttribute(string header) { }
