@@ -9,11 +9,11 @@ using Object = UnityEngine.Object;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // each test plays a fresh game from the start's main menu, a line at a time
-public class JobTests
+public class GameTests
 {
     readonly StringWriter log = new StringWriter();
 
-    public JobTests() {
+    public GameTests() {
         Console.SetOut(log);
         Game.Begin();
     }
